@@ -1,0 +1,7 @@
+/// <summary>
+/// The lowercase names form part of the sprite resource paths.
+/// </summary>
+public enum ColorPopUp {
+    black,
+    white
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SetBG : MonoBehaviour
+{
+    void Start()
+    {
+        // The stage index must be within bgList or this throws.
+        GetComponent<Image>().sprite = ObjectsLibrary.Instance.bgList[GlobalStats.GlobalObserver.numeric_value];
+    }
+
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Languages supported for string formatting.
+/// </summary>
+public enum stringFormatLang {
+    Russian,
+    English
+}
