@@ -53,7 +53,10 @@ namespace UnityEngine
             return prefab;
         }
 
-        internal static IEnumerable<GameObject> Live()
+        /// <summary>
+        /// The live objects in the order they were made.
+        /// </summary>
+        public static IEnumerable<GameObject> Live()
         {
             return objects.Where(g => !g.destroyed).ToList();
         }

@@ -15,6 +15,10 @@ namespace UnityEngine
 
         public Transform parent { get { return parentTransform; } }
 
+        public int childCount { get { return children.Count; } }
+
+        public Transform GetChild(int index) { return children[index]; }
+
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 
         public Vector3 localEulerAngles
