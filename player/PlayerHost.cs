@@ -45,7 +45,7 @@ public static class PlayerHost
         if (words.Length == 0) return;
         string name = words.Length > 1 ? words[1] : null;
         GameObject target = name == null ? null : Find(name);
-        bool needsTarget = words[0] != "wait" && words[0] != "key" && words[0] != "show";
+        bool needsTarget = words[0] != "wait" && words[0] != "key" && (words[0] != "show" || name != null);
         if (needsTarget && target == null)
         {
             Console.WriteLine(name == null ? Usage : "no active object " + name);
