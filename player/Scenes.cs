@@ -271,7 +271,7 @@ public static class Scenes
         RectTransform node = Node("ObjectNode", t).transform as RectTransform;
         parts.noda_des_obj = node;
         parts.create_point = Node("CreatePoint", node).transform as RectTransform;
-        parts.StopPoint = Node("StopPoint", t, 0, horizontal ? 0 : -70, 10, 10).transform as RectTransform;
+        parts.StopPoint = Node("StopPoint", t, horizontal ? -10 : 0, horizontal ? 0 : -70, 10, 10).transform as RectTransform;
         parts.StartIC = first;
         parts.waitTimeFromSeconds = 0.02f;
         parts.scaleStepY = 0.1f;

@@ -2,8 +2,8 @@
 // Screen, Debug and Resources. Not Unity's code.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -73,13 +73,15 @@ namespace UnityEngine
         public static bool isEditor { get { return false; } }
 
         /// <summary>
-        /// From the machine's locale: ru is Russian, uk Ukrainian, anything else English.
+        /// From the machine's locale (LC_ALL, LC_MESSAGES, LANG): ru is Russian, uk Ukrainian,
+        /// anything else English.
         /// </summary>
         public static SystemLanguage systemLanguage
         {
             get
             {
-                switch (CultureInfo.CurrentUICulture.TwoLetterISOLanguageName)
+                string locale = new[] { "LC_ALL", "LC_MESSAGES", "LANG" }.Select(Environment.GetEnvironmentVariable).FirstOrDefault(v => !string.IsNullOrEmpty(v)) ?? "";
+                switch (locale.Length < 2 ? locale : locale.Substring(0, 2))
                 {
                     case "ru": return SystemLanguage.Russian;
                     case "uk": return SystemLanguage.Ukrainian;
