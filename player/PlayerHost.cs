@@ -26,7 +26,11 @@ public static class PlayerHost
         Start();
         Console.WriteLine(Usage);
         string line;
-        while (!Engine.Quit && (line = Console.ReadLine()) != null) Execute(line);
+        while (!Engine.Quit && (line = Console.ReadLine()) != null)
+        {
+            try { Execute(line); }
+            catch (Exception exception) { Engine.LogException(exception); }
+        }
     }
 
     /// <summary>

@@ -60,7 +60,14 @@ namespace DG.Tweening
                 return;
             }
             killed = true;
-            if (onComplete != null) onComplete();
+            try
+            {
+                if (onComplete != null) onComplete();
+            }
+            catch (Exception exception)
+            {
+                Engine.LogException(exception);
+            }
         }
     }
 

@@ -168,7 +168,15 @@ namespace UnityEngine
             }
             if (method == null) return;
             try { method.Invoke(mb, null); }
-            catch (TargetInvocationException e) { throw e.InnerException; }
+            catch (TargetInvocationException e) { LogException(e.InnerException); }
+        }
+
+        /// <summary>
+        /// As in Unity, an exception in a script is logged and the frame goes on.
+        /// </summary>
+        public static void LogException(Exception exception)
+        {
+            Console.WriteLine(exception.GetType().Name + ": " + exception.Message + "\n" + exception.StackTrace);
         }
 
         internal static void Destroy(Object obj)

@@ -57,7 +57,16 @@ namespace UnityEngine
         internal void Advance()
         {
             if (done) return;
-            if (!routine.MoveNext()) { done = true; return; }
+            try
+            {
+                if (!routine.MoveNext()) { done = true; return; }
+            }
+            catch (System.Exception exception)
+            {
+                done = true;
+                Engine.LogException(exception);
+                return;
+            }
             frame = Engine.frame;
             phase = Engine.phase;
             if (routine.Current is WaitForSeconds wait) until = Time.time + wait.seconds;
