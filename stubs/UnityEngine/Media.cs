@@ -52,7 +52,6 @@ namespace UnityEngine
 
     public enum ForceMode2D
     {
-        Force,
         Impulse
     }
 
@@ -65,12 +64,14 @@ namespace UnityEngine
 
         public float gravityScale = 1f;
         public bool simulated = true;
-        public float mass = 1f;
         public Vector2 velocity;
 
+        /// <summary>
+        /// An impulse on a body of unit mass.
+        /// </summary>
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            velocity = velocity + force * (mode == ForceMode2D.Impulse ? 1f / mass : Time.deltaTime / mass);
+            velocity = velocity + force;
         }
 
         internal void Simulate(float deltaTime)

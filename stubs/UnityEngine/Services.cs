@@ -30,7 +30,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Return,
         Escape
     }
@@ -64,8 +63,7 @@ namespace UnityEngine
 
     public enum UserAuthorization
     {
-        WebCam,
-        Microphone
+        WebCam
     }
 
     public static class Application
