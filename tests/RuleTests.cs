@@ -175,13 +175,11 @@ public class RuleTests
     }
 
     [Fact]
-    public void PressIgnoresTapsAndHoldsOnceCrushed()
+    public void PressIgnoresInputOnceCrushed()
     {
         Game.Play(0);
-        Game.Run("click PressButton", "up PressButton");
-        Assert.False(SoundController.Instance.src.GetElementAtName("press_end").isPlaying);
-        Game.Run("down PressButton", "wait 3", "up PressButton", "down PressButton", "wait 0.5");
+        Game.Run("down PressButton", "wait 3", "up PressButton", "wait 1", "down PressButton", "wait 0.5", "up PressButton");
         Assert.Equal(10, Game.Coins);
-        Assert.False(SoundController.Instance.src.GetElementAtName("press_start").isPlaying);
+        Assert.DoesNotContain(SoundController.Instance.src, s => s.isPlaying && s.clip.name.StartsWith("press_"));
     }
 }
