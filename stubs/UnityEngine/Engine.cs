@@ -62,7 +62,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Runs frames for the given scaled-or-not seconds of frame time, or until Quit.
+        /// Runs frames for the given seconds (at least one frame), or until Quit.
         /// </summary>
         public static void Run(float seconds)
         {
@@ -187,14 +187,7 @@ namespace UnityEngine
         static void DestroyNow(Object obj)
         {
             if (!obj) return;
-            GameObject go = obj as GameObject;
-            if (go == null)
-            {
-                Component c = (Component)obj;
-                c.gameObject.components.Remove(c);
-                c.destroyed = true;
-                return;
-            }
+            GameObject go = (GameObject)obj;
             foreach (Transform child in go.transform.children.ToList()) DestroyNow(child.gameObject);
             StopCoroutinesBelow(go);
             if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);

@@ -20,7 +20,6 @@ namespace UnityEngine
         {
             this.name = name;
             transform = (Transform)Attach(components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform());
-            foreach (Type t in components.Where(t => !typeof(Transform).IsAssignableFrom(t))) Attach((Component)Activator.CreateInstance(t, true));
             Engine.objects.Add(this);
         }
 

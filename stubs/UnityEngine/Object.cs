@@ -33,7 +33,7 @@ namespace UnityEngine
         public override string ToString() { return name; }
 
         /// <summary>
-        /// Takes effect at the end of the frame, children included.
+        /// Destroys a GameObject at the end of the frame, children included.
         /// </summary>
         public static void Destroy(Object obj) { Engine.Destroy(obj); }
 
