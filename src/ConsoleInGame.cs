@@ -84,7 +84,8 @@ public class ConsoleInGame : MonoBehaviour
                 StatusText.text += " \n press 10000 coins";
                 break;
             default:
-                throw new ArgumentOutOfRangeException();
+                StatusText.text += " \n Invalide Command";
+                break;
         }
     }
 }

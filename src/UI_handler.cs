@@ -63,10 +63,10 @@ public class UI_handler : MonoBehaviour
         {
             SoundController.Instance.Play("click");
             // Recreate leaves index four past the first item shown, so going back eight shows the
-            // previous page of four.
+            // previous page of four, wrapped as often as a short list needs.
             index -= 8;
             if (index < 0)
-                index = getItems.Count - Mathf.Abs(index);
+                index = (index % getItems.Count + getItems.Count) % getItems.Count;
             Recreate();
         });
 

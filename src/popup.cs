@@ -38,14 +38,15 @@ public class popup : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlike the other Init methods this one does not clear listeners first, so calling it twice
-    /// before a click stacks two ad requests.
+    /// Like the other Init methods this one clears listeners first, so no earlier action fires with
+    /// the ad request.
     /// </summary>
     public void Init(string name) {
 
 
 
         DescriptionText.text = Localization.inst.GetString("ShowAdDesc");
+        do_.onClick.RemoveAllListeners();
 
         do_.onClick.AddListener(() =>
         {

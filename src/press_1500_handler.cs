@@ -119,9 +119,9 @@ public class press_1500_handler : pressBuster {
         }
         isRepeat = true;
 
-        // Walks the frames from newest to oldest and stops before index 0, so frame 0 is never
-        // applied. A frame only costs a rendered frame when getPosition returns true.
-        for (int i = RecHandler.FrameCount - 1; i > 0; i--) {
+        // Walks the frames from newest to oldest down to index 0, the state when recording began.
+        // A frame only costs a rendered frame when getPosition returns true.
+        for (int i = RecHandler.FrameCount - 1; i >= 0; i--) {
             bool needFrame = RecHandler.getPosition(i, isDestroyed);
             if (needFrame)
                 yield return new WaitForEndOfFrame();
@@ -396,7 +396,7 @@ public class press_1500_handler : pressBuster {
                     if (DestroyedObject.activeSelf) {
                         float gsc = DestroyedObject.gameObject.GetComponent<Rigidbody2D>().gravityScale;
                         DestroyedObject.gameObject.GetComponent<Rigidbody2D>().simulated = true;
-                        foreach (var a in DestroyedObject.GetComponentsInChildren<Rigidbody2D>().Where(t => t != null)) {
+                        foreach (var a in DestroyedObject.GetComponentsInChildren<Rigidbody2D>().Where(t => t != null && t.gameObject != DestroyedObject)) {
                             a.AddForce(new Vector2(150 * gsc, 40 * gsc), ForceMode2D.Impulse);
                         }
                         StartCoroutine(coroStop());
@@ -406,7 +406,7 @@ public class press_1500_handler : pressBuster {
                         float gsc = DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().gravityScale;
 
                         DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().simulated = true;
-                        foreach (var a in DestroyedObject2.GetComponentsInChildren<Rigidbody2D>().Where(t => t != null)) {
+                        foreach (var a in DestroyedObject2.GetComponentsInChildren<Rigidbody2D>().Where(t => t != null && t.gameObject != DestroyedObject2)) {
                             a.AddForce(new Vector2(150 * gsc, 40 * gsc), ForceMode2D.Impulse);
                         }
                         StartCoroutine(coroStop());
@@ -565,7 +565,7 @@ public class press_1500_handler : pressBuster {
                     if (DestroyedObject.activeSelf) {
                         float gsc = DestroyedObject.gameObject.GetComponent<Rigidbody2D>().gravityScale;
                         DestroyedObject.gameObject.GetComponent<Rigidbody2D>().simulated = true;
-                        foreach (var a in DestroyedObject.GetComponentsInChildren<Rigidbody2D>().Where(t => t != null)) {
+                        foreach (var a in DestroyedObject.GetComponentsInChildren<Rigidbody2D>().Where(t => t != null && t.gameObject != DestroyedObject)) {
                             a.AddForce(new Vector2(150 * gsc, 40 * gsc), ForceMode2D.Impulse);
                         }
                         DestroyedObject.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(150 * gsc, 40 * gsc), ForceMode2D.Impulse);
@@ -573,7 +573,7 @@ public class press_1500_handler : pressBuster {
                     if (DestroyedObject2.activeSelf) {
                         float gsc = DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().gravityScale;
                         DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().simulated = true;
-                        foreach (var a in DestroyedObject2.GetComponentsInChildren<Rigidbody2D>().Where(t => t != null)) {
+                        foreach (var a in DestroyedObject2.GetComponentsInChildren<Rigidbody2D>().Where(t => t != null && t.gameObject != DestroyedObject2)) {
                             a.AddForce(new Vector2(150 * gsc, 40 * gsc), ForceMode2D.Impulse);
                         }
                         DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(150 * gsc, 40 * gsc), ForceMode2D.Impulse);

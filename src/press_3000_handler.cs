@@ -135,9 +135,9 @@ public class press_3000_handler : DoublePressBuster
             yield break;
         }
         this.isRepeat = true;
-        // Walks from the newest frame down to index 1, so frame 0 is never applied here. A frame
+        // Walks from the newest frame down to index 0, the state when recording began. A frame
         // is only waited on when getPosition asks for it.
-        for (int i = this.RecHandler.FrameCount - 1; i > 0; i--) {
+        for (int i = this.RecHandler.FrameCount - 1; i >= 0; i--) {
             bool needFrame = this.RecHandler.getPosition(i, this.isDestroyed);
             if (needFrame)
             {
@@ -394,9 +394,9 @@ public class press_3000_handler : DoublePressBuster
             this.GOLD_VALUE = IVal;
             float time = 0.0001f;
             float time2 = 0.0001f;
-            // The return times are only computed when the plate's y differs from its start y.
+            // The return times are only computed when the plate's x differs from its start x.
             // Otherwise both stay at 0.0001.
-            if (this.pressRect.localPosition.y != this.startPosition.y) {
+            if (this.pressRect.localPosition.x != this.startPosition.x) {
                 float lValuer = (this.ActualIH != null ? this.ActualIH.DestroyDebuf3 : 1f);
                 // The downerEndedPositionX terms cancel, leaving (current x - start x) / 50. For
                 // example, 250 - 100 = 150 gives 3, and the tween uses half of that, 1.5 s.
@@ -456,7 +456,7 @@ public class press_3000_handler : DoublePressBuster
                         // Every child rigidbody gets the impulse, so the pieces scatter
                         // separately.
                         foreach (Rigidbody2D rigidbody2d in from t in this.DestroyedObject.GetComponentsInChildren<Rigidbody2D>()
-                                                            where t != null
+                                                            where t != null && t.gameObject != this.DestroyedObject
                                                             select t)
                         {
                             rigidbody2d.AddForce(new Vector2(lDesGS * 150f, lDesGS * 40f), ForceMode2D.Impulse); 
@@ -470,7 +470,7 @@ public class press_3000_handler : DoublePressBuster
                         float lDes2GS = this.DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().gravityScale;
                         this.DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().simulated = true;
                         foreach (Rigidbody2D rigidbody2d in from t in this.DestroyedObject2.GetComponentsInChildren<Rigidbody2D>()
-                                                            where t != null
+                                                            where t != null && t.gameObject != this.DestroyedObject2
                                                             select t)
                         {
                             rigidbody2d.AddForce(new Vector2(lDes2GS * 150f, lDes2GS * 40f), ForceMode2D.Impulse);
@@ -614,7 +614,7 @@ public class press_3000_handler : DoublePressBuster
             this.filledImage.fillAmount = 0f;
             float time = 0.0001f;
             float time2 = 0.0001f;
-            if (this.pressRect.localPosition.y != this.startPosition.y) {
+            if (this.pressRect.localPosition.x != this.startPosition.x) {
                 // The DestroyDebuf terms cancel here too, so this value has no effect on the
                 // times.
                 float lValuer = (this.ActualIH != null ? this.ActualIH.DestroyDebuf : 1f);
@@ -664,7 +664,7 @@ public class press_3000_handler : DoublePressBuster
                         float lDesGS = this.DestroyedObject.gameObject.GetComponent<Rigidbody2D>().gravityScale;
                         this.DestroyedObject.gameObject.GetComponent<Rigidbody2D>().simulated = true;
                         foreach (Rigidbody2D rigidbody2d in from t in this.DestroyedObject.GetComponentsInChildren<Rigidbody2D>()
-                                                            where t != null
+                                                            where t != null && t.gameObject != this.DestroyedObject
                                                             select t)
                         {
                             rigidbody2d.AddForce(new Vector2(lDesGS * 150f, lDesGS * 40f), ForceMode2D.Impulse);
@@ -676,7 +676,7 @@ public class press_3000_handler : DoublePressBuster
                         float lDes2GS = this.DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().gravityScale;
                         this.DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().simulated = true;
                         foreach (Rigidbody2D rigidbody2d in from t in this.DestroyedObject2.GetComponentsInChildren<Rigidbody2D>()
-                                                            where t != null
+                                                            where t != null && t.gameObject != this.DestroyedObject2
                                                             select t)
                         {
                             rigidbody2d.AddForce(new Vector2(lDes2GS * 150f, lDes2GS * 40f), ForceMode2D.Impulse);

@@ -124,8 +124,8 @@ public class press_500_handler : pressBuster
     }
 
     /// <summary>
-    /// Replays the recorded stroke from the newest frame back to index 1, so frame 0 is never
-    /// reapplied. It runs at timeScale 0, so scaled waits and physics are paused, while
+    /// Replays the recorded stroke from the newest frame back to index 0, the state when recording
+    /// began. It runs at timeScale 0, so scaled waits and physics are paused, while
     /// WaitForEndOfFrame still advances one replay step per rendered frame.
     /// </summary>
     public IEnumerator coroRepeat()
@@ -146,7 +146,7 @@ public class press_500_handler : pressBuster
             }
             // A frame only yields when getPosition returns true, so frames it reports as not
             // needed are applied within the same rendered frame.
-            for (int i = RecHandler.FrameCount - 1; i > 0; i--)
+            for (int i = RecHandler.FrameCount - 1; i >= 0; i--)
             {
                 bool needFrame = RecHandler.getPosition(i, isDestroyed);
                 if (needFrame)
@@ -527,7 +527,7 @@ public class press_500_handler : pressBuster
                             DestroyedObject.gameObject.GetComponent<Rigidbody2D>().gravityScale;
                             DestroyedObject.gameObject.GetComponent<Rigidbody2D>().simulated = true;
                             foreach (var t in DestroyedObject.GetComponentsInChildren<Rigidbody2D>()
-                                .Where(t => t != null))
+                                .Where(t => t != null && t.gameObject != DestroyedObject))
                             {
                                 t.AddForce(new Vector2(150f * gravityScale, 40f * gravityScale), ForceMode2D.Impulse);
                             }
@@ -541,7 +541,7 @@ public class press_500_handler : pressBuster
                             DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().gravityScale;
                             DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().simulated = true;
                             foreach (var t in DestroyedObject2.GetComponentsInChildren<Rigidbody2D>()
-                                .Where(t => t != null))
+                                .Where(t => t != null && t.gameObject != DestroyedObject2))
                             {
                                 t.AddForce(new Vector2(150f * gravityScale, 40f * gravityScale), ForceMode2D.Impulse);
                             }
@@ -748,7 +748,7 @@ public class press_500_handler : pressBuster
                             DestroyedObject.gameObject.GetComponent<Rigidbody2D>().gravityScale;
                             DestroyedObject.gameObject.GetComponent<Rigidbody2D>().simulated = true;
                             foreach (var t in DestroyedObject.GetComponentsInChildren<Rigidbody2D>()
-                                .Where(t => t != null))
+                                .Where(t => t != null && t.gameObject != DestroyedObject))
                             {
                                 t.AddForce(new Vector2(150f * gravityScale, 40f * gravityScale), ForceMode2D.Impulse);
                             }
@@ -761,7 +761,7 @@ public class press_500_handler : pressBuster
                             DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().gravityScale;
                             DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().simulated = true;
                             foreach (var t in DestroyedObject2.GetComponentsInChildren<Rigidbody2D>()
-                                .Where(t => t != null))
+                                .Where(t => t != null && t.gameObject != DestroyedObject2))
                             {
                                 t.AddForce(new Vector2(150f * gravityScale, 40f * gravityScale), ForceMode2D.Impulse);
                             }

@@ -96,7 +96,7 @@ public class press_8000_handler : pressBuster {
 	}
 	/// <summary>
 	/// Plays the recording backwards while the game is paused with timeScale 0. WaitForEndOfFrame
-	/// still returns while paused, which WaitForSeconds would not. Frame 0 is never replayed. A
+	/// still returns while paused, which WaitForSeconds would not. Frame 0 is replayed last. A
 	/// frame only costs a wait when getPosition returns true.
 	/// </summary>
 	public IEnumerator coroRepeat (){
@@ -108,7 +108,7 @@ public class press_8000_handler : pressBuster {
 			yield break;
 		}
 		isRepeat = true;
-		for (var frame = RecHandler.FrameCount - 1; frame > 0; frame--){
+		for (var frame = RecHandler.FrameCount - 1; frame >= 0; frame--){
 			bool needFrame = RecHandler.getPosition(frame,isDestroyed);
 			if (needFrame){
 				yield return new WaitForEndOfFrame();
@@ -154,12 +154,10 @@ public class press_8000_handler : pressBuster {
 		if (!isRec){
 			coroRec = StartCoroutine(coroRecFrame());
 		}
-		// A new handler is added to the event on every press, so one back event can start
-		// StartRepeat many times. The isRepeat guard in coroRepeat lets only the first of them
-		// run.
-		GameController.Instance.BackRevisualizationEvent+=()=>{
-			StartRepeat();
-		};
+		// The handler is removed before it is added, so however often the press is held, one back
+		// event starts StartRepeat once.
+		GameController.Instance.BackRevisualizationEvent-=StartRepeat;
+		GameController.Instance.BackRevisualizationEvent+=StartRepeat;
 		SoundController.Instance.Play("press_start",false);
 		SoundController.Instance.Play("press_loop"+MechanismIntLevel,true);
 		isDown = true;
@@ -375,7 +373,7 @@ public class press_8000_handler : pressBuster {
 					if (DestroyedObject.activeSelf){
 						float v = DestroyedObject.gameObject.GetComponent<Rigidbody2D>().gravityScale;
 							DestroyedObject.gameObject.GetComponent<Rigidbody2D>().simulated = true;
-							foreach (var item in DestroyedObject.GetComponentsInChildren<Rigidbody2D>().Where(t=>t!=null)){
+							foreach (var item in DestroyedObject.GetComponentsInChildren<Rigidbody2D>().Where(t=>t!=null&&t.gameObject!=DestroyedObject)){
 								item.AddForce(new Vector2(150 * v,40 * v),ForceMode2D.Impulse);
 							}
 							// Recording keeps running for 0.2 s after the pieces are launched, and
@@ -386,7 +384,7 @@ public class press_8000_handler : pressBuster {
 					if (DestroyedObject2.activeSelf){
 						float v = DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().gravityScale;
 							DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().simulated = true;
-							foreach (var item in DestroyedObject2.GetComponentsInChildren<Rigidbody2D>().Where(t=>t!=null)){
+							foreach (var item in DestroyedObject2.GetComponentsInChildren<Rigidbody2D>().Where(t=>t!=null&&t.gameObject!=DestroyedObject2)){
 								item.AddForce(new Vector2(150 * v,40 * v),ForceMode2D.Impulse);
 							}
 							StartCoroutine(coroStop());
@@ -538,7 +536,7 @@ public class press_8000_handler : pressBuster {
 					if (DestroyedObject.activeSelf){
 						float v = DestroyedObject.gameObject.GetComponent<Rigidbody2D>().gravityScale;
 							DestroyedObject.gameObject.GetComponent<Rigidbody2D>().simulated = true;
-							foreach (var item in DestroyedObject.GetComponentsInChildren<Rigidbody2D>().Where(t=>t!=null)){
+							foreach (var item in DestroyedObject.GetComponentsInChildren<Rigidbody2D>().Where(t=>t!=null&&t.gameObject!=DestroyedObject)){
 								item.AddForce(new Vector2(150 * v,40 * v),ForceMode2D.Impulse);
 							}
 							DestroyedObject.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(150 * v,40 * v),ForceMode2D.Impulse);
@@ -546,7 +544,7 @@ public class press_8000_handler : pressBuster {
 					if (DestroyedObject2.activeSelf){
 						float v = DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().gravityScale;
 							DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().simulated = true;
-							foreach (var item in DestroyedObject2.GetComponentsInChildren<Rigidbody2D>().Where(t=>t!=null)){
+							foreach (var item in DestroyedObject2.GetComponentsInChildren<Rigidbody2D>().Where(t=>t!=null&&t.gameObject!=DestroyedObject2)){
 								item.AddForce(new Vector2(150 * v,40 * v),ForceMode2D.Impulse);
 							}
 							DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(150 * v,40 * v),ForceMode2D.Impulse);

@@ -106,6 +106,8 @@ public class JobTests
         Game.Run("click Back", "wait 0.1", "click Play");
         Assert.Null(Game.Find("Stage1Lock"));
         Assert.NotNull(Game.Find("Stage2Lock"));
+        Game.Run("click Stage2", "click Stage3", "click PopupDo");
+        Assert.Equal(2, Game.Output.ToString().Split('\n').Count(l => l.StartsWith("Unity Ads: showed")));
     }
 
     [Fact]

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using GlobalStats;
 using UnityEngine;
 using UnityEngine.UI;
@@ -126,6 +128,15 @@ public class RuleTests
         Assert.Equal("icon1 icon2 icon3 icon4", JobTests.Icons());
         Game.Run("click ShopRight", "click ShopRight");
         Assert.Equal("icon1 icon2 icon3 icon4", JobTests.Icons());
+
+        Action build = (Action)Delegate.CreateDelegate(typeof(Action), typeof(Scenes).GetMethod("BuildGame", BindingFlags.NonPublic | BindingFlags.Static));
+        Engine.AddScene(2, "Game", () =>
+        {
+            build();
+            Engine.Live().Select(g => g.GetComponent<ObjectsLibrary>()).First(l => l != null).popUpItemsList.RemoveRange(3, 5);
+        });
+        Game.Run("click Back", "wait 0.1", "click Stage0", "wait 0.5", "click ShopOpen", "click ShopLeft");
+        Assert.Equal("icon3 icon1 icon2 icon3", JobTests.Icons());
     }
 
     [Fact]
@@ -144,8 +155,8 @@ public class RuleTests
         Game.Play(0);
         Game.Run("type ConsoleInput 2", "key Return", "type ConsoleInput 0", "key Return", "type ConsoleInput 7", "key Return");
         Assert.Equal(10000, Game.Coins);
-        Assert.Equal(" \n press 10000 coins \n Invalide Command", Game.Text("ConsoleStatus"));
-        Assert.Contains("ArgumentOutOfRangeException", Game.Output.ToString());
+        Assert.Equal(" \n press 10000 coins \n Invalide Command \n Invalide Command", Game.Text("ConsoleStatus"));
+        Assert.DoesNotContain("Exception", Game.Output.ToString());
         Game.Run("type ConsoleInput add_10k_gold", "wait 0.1");
         Assert.Equal(10000, Game.Coins);
     }
