@@ -12,9 +12,9 @@ public class DoublePressBuster : pressBuster
     /// </summary>
     public void Regenerate_2_press(Sprite sp, int index)
     {
-        foreach (var VARIABLE in press_2_obj)
+        foreach (var panel in press_2_obj)
         {
-            VARIABLE.SetActive(false);
+            panel.SetActive(false);
 
         }
 

@@ -136,9 +136,9 @@ public class GameController : MonoBehaviour
     {
        // numeric_value indexes pressList to pick the press prefab. Sibling index 1 places the
        // press second among the children, which sets its UI draw order.
-       GameObject btObj =  Instantiate(ObjectsLibrary.Instance.pressList[GlobalStats.GlobalObserver.numeric_value], GetComponent<RectTransform>())as GameObject;
-        btObj.GetComponent<RectTransform>().SetSiblingIndex(1);
-        UpgradePopUp.InitializePP(btObj.GetComponent<pressBuster>());
+       GameObject pressObject =  Instantiate(ObjectsLibrary.Instance.pressList[GlobalStats.GlobalObserver.numeric_value], GetComponent<RectTransform>())as GameObject;
+        pressObject.GetComponent<RectTransform>().SetSiblingIndex(1);
+        UpgradePopUp.InitializePP(pressObject.GetComponent<pressBuster>());
     }
 
 

@@ -137,10 +137,10 @@ public class MainMenuControll : MonoBehaviour
                                 ImageToScaler.gameObject.SetActive(true);
                                 imageToStatus.gameObject.SetActive(false);
                             }
-                            var vvvv = ImageToScaler.localScale;
-                            vvvv.y -= scaleStepY;
-                            DestroyedObject.GetComponent<RectTransform>().localScale = vvvv;
-                            ImageToScaler.localScale = vvvv;
+                            var scale = ImageToScaler.localScale;
+                            scale.y -= scaleStepY;
+                            DestroyedObject.GetComponent<RectTransform>().localScale = scale;
+                            ImageToScaler.localScale = scale;
                             StepCount++;
                         }
                     }

@@ -108,10 +108,10 @@ public class UI_handler : MonoBehaviour
         for (int i = 0; i < 4; i++)
 
         {
-            var fIst = Instantiate (ObjectsLibrary.Instance.prefabToPopUp.gameObject, perent_to_create);
+            var itemButton = Instantiate (ObjectsLibrary.Instance.prefabToPopUp.gameObject, perent_to_create);
 
-            fIst.GetComponent<CreateButton>().Initialize (getItems[index]);
-            destroyList.Add(fIst.gameObject);
+            itemButton.GetComponent<CreateButton>().Initialize (getItems[index]);
+            destroyList.Add(itemButton.gameObject);
             index++;
             if (index >= getItems.Count)
                 index = 0;

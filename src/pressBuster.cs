@@ -229,8 +229,8 @@ public class pressBuster : MonoBehaviour
     {
         foreach (RectTransform item in mechanismObjects)
         {
-            var falf = item.localEulerAngles.z - 360;
-            item.DOLocalRotate(new Vector3(0, 0, falf - 1), 3 * (2 - MechanismSum()), RotateMode.FastBeyond360).SetLoops(-1);
+            var fullTurn = item.localEulerAngles.z - 360;
+            item.DOLocalRotate(new Vector3(0, 0, fullTurn - 1), 3 * (2 - MechanismSum()), RotateMode.FastBeyond360).SetLoops(-1);
         }
     }
 

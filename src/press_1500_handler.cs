@@ -351,11 +351,11 @@ public class press_1500_handler : pressBuster {
             float tmFallDestroy = 0.0001f;
 
             if (pressRect.localPosition.y != startPosition.y) {
-                float DESTROY_DEBUF = (ActualIH != null ? ActualIH.DestroyDebuf : 1f);
+                float destroyDebuf = (ActualIH != null ? ActualIH.DestroyDebuf : 1f);
                 // The downerEndedPositionY terms cancel, so this is (pressY - startY) / -50. For
                 // example, with the press at -200 and the start at 0 the result is 4, so the rise
                 // tween takes 2 s. A press at or above the start gets the tiny clamp below.
-                tmFallDestroy = ((pressRect.localPosition.y - downerEndedPositionY * DESTROY_DEBUF) - (startPosition.y - (downerEndedPositionY * DESTROY_DEBUF))) / -50;
+                tmFallDestroy = ((pressRect.localPosition.y - downerEndedPositionY * destroyDebuf) - (startPosition.y - (downerEndedPositionY * destroyDebuf))) / -50;
             }
             GOLD_VALUE = IVal;
             SetedCoins = false;
@@ -422,8 +422,8 @@ public class press_1500_handler : pressBuster {
 
                     // With no current object, the new one is created at once and the recording is
                     // cleared.
-                    GameObject destr = Instantiate(value.gameObject, noda_des_obj);
-                    destr.GetComponent<RectTransform>().localPosition = create_point.localPosition;
+                    GameObject spawned = Instantiate(value.gameObject, noda_des_obj);
+                    spawned.GetComponent<RectTransform>().localPosition = create_point.localPosition;
                     if (isRec) {
                         if (coroRec != null) {
                             StopCoroutine(coroRec);
@@ -432,7 +432,7 @@ public class press_1500_handler : pressBuster {
                         RecHandler.Reinitialize();
                     }
                     RecHandler.Reinitialize();
-                    instans_handler iHLocal = destr.GetComponent<instans_handler>();
+                    instans_handler iHLocal = spawned.GetComponent<instans_handler>();
                     imageToStatus = iHLocal.statical;
                     ImageToScaler = iHLocal.destroying;
                     DestroyedObject = iHLocal.destroyed.gameObject;
@@ -495,9 +495,9 @@ public class press_1500_handler : pressBuster {
         }
         ActualIH = null;
         RecHandler.Reinitialize();
-        GameObject destr = Instantiate(value.gameObject, noda_des_obj);
-        destr.GetComponent<RectTransform>().localPosition = create_point.localPosition;
-        instans_handler iHLocal = destr.GetComponent<instans_handler>();
+        GameObject spawned = Instantiate(value.gameObject, noda_des_obj);
+        spawned.GetComponent<RectTransform>().localPosition = create_point.localPosition;
+        instans_handler iHLocal = spawned.GetComponent<instans_handler>();
         imageToStatus = iHLocal.statical;
         ImageToScaler = iHLocal.destroying;
         DestroyedObject = iHLocal.destroyed.gameObject;
@@ -530,8 +530,8 @@ public class press_1500_handler : pressBuster {
             float tmFallDestroy = 0.0001f;
 
             if (pressRect.localPosition.y != startPosition.y) {
-                float DESTROY_DEBUF = ActualIH != null ? ActualIH.DestroyDebuf : 1f;
-                tmFallDestroy = ((pressRect.localPosition.y - (downerEndedPositionY * DESTROY_DEBUF)) - (startPosition.y - downerEndedPositionY * DESTROY_DEBUF)) / -50;
+                float destroyDebuf = ActualIH != null ? ActualIH.DestroyDebuf : 1f;
+                tmFallDestroy = ((pressRect.localPosition.y - (downerEndedPositionY * destroyDebuf)) - (startPosition.y - downerEndedPositionY * destroyDebuf)) / -50;
             }
             isEnded = true;
             isDestroyed = true;

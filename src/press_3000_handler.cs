@@ -311,10 +311,10 @@ public class press_3000_handler : DoublePressBuster
                         // one step. With a step of 1.5, the width drops by 3 per step.
                         sd.x -= this.downerStepX * this.MechanismSum() * 2f;
                         this.ImageToScaler.sizeDelta = sd;
-                        RectTransform goComponent = this.DestroyedObject.GetComponent<RectTransform>();
-                        Vector2 desSize = goComponent.sizeDelta;
+                        RectTransform destroyedRect = this.DestroyedObject.GetComponent<RectTransform>();
+                        Vector2 desSize = destroyedRect.sizeDelta;
                         desSize.x -= this.downerStepX * this.MechanismSum() * 2f;
-                        goComponent.sizeDelta = desSize;
+                        destroyedRect.sizeDelta = desSize;
                         this.StepCount++;
                     }
                 }
@@ -397,11 +397,11 @@ public class press_3000_handler : DoublePressBuster
             // The return times are only computed when the plate's x differs from its start x.
             // Otherwise both stay at 0.0001.
             if (this.pressRect.localPosition.x != this.startPosition.x) {
-                float lValuer = (this.ActualIH != null ? this.ActualIH.DestroyDebuf3 : 1f);
+                float destroyDebuf3 = (this.ActualIH != null ? this.ActualIH.DestroyDebuf3 : 1f);
                 // The downerEndedPositionX terms cancel, leaving (current x - start x) / 50. For
                 // example, 250 - 100 = 150 gives 3, and the tween uses half of that, 1.5 s.
-                time = (this.pressRect.localPosition.x - (this.downerEndedPositionX * lValuer) - (this.startPosition.x - (this.downerEndedPositionX * lValuer))) / 50f;
-                time2 = (this.pressRect2.localPosition.x - (this.downerEndedPositionX * lValuer) - (this.startPosition2.x - (this.downerEndedPositionX * lValuer))) / 50f;
+                time = (this.pressRect.localPosition.x - (this.downerEndedPositionX * destroyDebuf3) - (this.startPosition.x - (this.downerEndedPositionX * destroyDebuf3))) / 50f;
+                time2 = (this.pressRect2.localPosition.x - (this.downerEndedPositionX * destroyDebuf3) - (this.startPosition2.x - (this.downerEndedPositionX * destroyDebuf3))) / 50f;
             }
             // Sets isClear before StopAllCoroutines. This stops the recording loop and also kills
             // CoroDown and any pending coroStop or coroInstance.
@@ -617,9 +617,9 @@ public class press_3000_handler : DoublePressBuster
             if (this.pressRect.localPosition.x != this.startPosition.x) {
                 // The DestroyDebuf terms cancel here too, so this value has no effect on the
                 // times.
-                float lValuer = (this.ActualIH != null ? this.ActualIH.DestroyDebuf : 1f);
-                time = (this.pressRect.localPosition.x - (this.downerEndedPositionX * lValuer) - (this.startPosition.x - (this.downerEndedPositionX * lValuer))) / 50f;
-                time2 = (this.pressRect2.localPosition.x - (this.downerEndedPositionX * lValuer) - (this.startPosition2.x - (this.downerEndedPositionX * lValuer))) / 50f;
+                float destroyDebuf = (this.ActualIH != null ? this.ActualIH.DestroyDebuf : 1f);
+                time = (this.pressRect.localPosition.x - (this.downerEndedPositionX * destroyDebuf) - (this.startPosition.x - (this.downerEndedPositionX * destroyDebuf))) / 50f;
+                time2 = (this.pressRect2.localPosition.x - (this.downerEndedPositionX * destroyDebuf) - (this.startPosition2.x - (this.downerEndedPositionX * destroyDebuf))) / 50f;
             }
             // With isEnded and isDestroyed set, IDwon is blocked until a new object's spawn clears
             // them.

@@ -140,9 +140,9 @@ public class press_500_handler : pressBuster
             }
             // The particle time is rewound on the destroyed object's children before the frames
             // play backwards.
-            foreach (var paarticleSystem in DestroyedObject.GetComponentsInChildren<ParticleSystem>())
+            foreach (var particles in DestroyedObject.GetComponentsInChildren<ParticleSystem>())
             {
-                paarticleSystem.time = -1;
+                particles.time = -1;
             }
             // A frame only yields when getPosition returns true, so frames it reports as not
             // needed are applied within the same rendered frame.
@@ -468,12 +468,12 @@ public class press_500_handler : pressBuster
             float time = 0.0001f;
             if (pressRect.localPosition.y != startPosition.y)
             {
-                float destroy = ActualIH != null ? ActualIH.DestroyDebuf : 1f;
+                float destroyDebuf = ActualIH != null ? ActualIH.DestroyDebuf : 1f;
                 // The DestroyDebuf terms cancel, so this is (press.y - start.y) / -50. Example:
                 // press at -200 and start at 0 give 4, and the return tween takes 4 / 2 = 2 s. A
                 // press at or above the start gives zero or less, which is clamped to a tiny
                 // positive duration.
-                time = (pressRect.localPosition.y-downerEndedPositionY*destroy - (startPosition.y-downerEndedPositionY*destroy)) / (-50);
+                time = (pressRect.localPosition.y-downerEndedPositionY*destroyDebuf - (startPosition.y-downerEndedPositionY*destroyDebuf)) / (-50);
             }
                
             if (time <= 0)
@@ -555,8 +555,8 @@ public class press_500_handler : pressBuster
                     else
                     {
                         
-                        GameObject po = Instantiate(value.gameObject, noda_des_obj);
-                        po.GetComponent<RectTransform>().localPosition = create_point.localPosition;
+                        GameObject spawned = Instantiate(value.gameObject, noda_des_obj);
+                        spawned.GetComponent<RectTransform>().localPosition = create_point.localPosition;
                         if (isRec)
                         {
                             if (coroRec != null)
@@ -567,7 +567,7 @@ public class press_500_handler : pressBuster
                             RecHandler.Reinitialize();
                         }
                         RecHandler.Reinitialize();
-                        instans_handler localIH = po.GetComponent<instans_handler>();
+                        instans_handler localIH = spawned.GetComponent<instans_handler>();
                         // The object's parts are pulled out under noda_des_obj so they can be
                         // hidden, flung and destroyed independently of the spawned root.
                         imageToStatus = localIH.statical;
@@ -656,9 +656,9 @@ public class press_500_handler : pressBuster
         // destroyed.
         ActualIH = null;
         RecHandler.Reinitialize();
-        GameObject po = Instantiate(value.gameObject, noda_des_obj);
-        po.GetComponent<RectTransform>().localPosition = create_point.localPosition;
-        instans_handler localIH = po.GetComponent<instans_handler>();
+        GameObject spawned = Instantiate(value.gameObject, noda_des_obj);
+        spawned.GetComponent<RectTransform>().localPosition = create_point.localPosition;
+        instans_handler localIH = spawned.GetComponent<instans_handler>();
         imageToStatus = localIH.statical;
         ImageToScaler = localIH.destroying;
         scaleValue = ImageToScaler.transform.localScale.x;
@@ -701,8 +701,8 @@ public class press_500_handler : pressBuster
             float time = 0.0001f;
             if (pressRect.localPosition.y != startPosition.y)
             {
-                float destroy = ActualIH != null ? ActualIH.DestroyDebuf : 1f;
-                time = (pressRect.localPosition.y-downerEndedPositionY*destroy - (startPosition.y-downerEndedPositionY*destroy)) / (-50);
+                float destroyDebuf = ActualIH != null ? ActualIH.DestroyDebuf : 1f;
+                time = (pressRect.localPosition.y-downerEndedPositionY*destroyDebuf - (startPosition.y-downerEndedPositionY*destroyDebuf)) / (-50);
             }
 
             isEnded = true;

@@ -161,16 +161,16 @@ public class press_8000_handler : pressBuster {
 		SoundController.Instance.Play("press_start",false);
 		SoundController.Instance.Play("press_loop"+MechanismIntLevel,true);
 		isDown = true;
-		float val = 0;
+		float time = 0;
 		if (imageToStatus!=null){
 			// If the object is still below the press face, the arrow and fill are animated over
 			// the time the press needs to reach it: distance / step size * wait per step.
 			if (imageToStatus.localPosition.y< pressRect.localPosition.y - addSizeToVerticalOffset()){
-				val = pressRect.localPosition.y - addSizeToVerticalOffset() - imageToStatus.localPosition.y;
-				val/= downerStepY*MechanismSum();
-				val*= waitTimeFromSeconds;
-				arrow.DOLocalRotate(new Vector3(0,0,200f),val);
-				filledImage.DOFillAmount(0.1f,val);
+				time = pressRect.localPosition.y - addSizeToVerticalOffset() - imageToStatus.localPosition.y;
+				time/= downerStepY*MechanismSum();
+				time*= waitTimeFromSeconds;
+				arrow.DOLocalRotate(new Vector3(0,0,200f),time);
+				filledImage.DOFillAmount(0.1f,time);
 			}
 		}
 		coroDownVar = StartCoroutine(CoroDown());
@@ -219,9 +219,9 @@ public class press_8000_handler : pressBuster {
 						// step. With 60 units left, a step of 10 and a wait of 0.05 s, the arrow
 						// and fill finish in 0.3 s. The fallback multiplier here is 1, not the 4
 						// used in the loop condition.
-						float vald = pressRect.localPosition.y - addSizeToVerticalOffset() -(startPosition.y - downerEndedPositionY*(ActualIH!=null?ActualIH.DestroyDebuf:1f)*PressSum());
-						vald/= downerStepY*MechanismSum();
-						vald*= waitTimeFromSeconds;
+						float time = pressRect.localPosition.y - addSizeToVerticalOffset() -(startPosition.y - downerEndedPositionY*(ActualIH!=null?ActualIH.DestroyDebuf:1f)*PressSum());
+						time/= downerStepY*MechanismSum();
+						time*= waitTimeFromSeconds;
 						arrow.DOKill();
 						filledImage.DOKill();
 						// When the object is still intact and ActualIH.caBoom is set, the gauge is
@@ -230,12 +230,12 @@ public class press_8000_handler : pressBuster {
 						if (!ImageToScaler.gameObject.activeSelf && ActualIH!=null){
 							if (ActualIH.caBoom){
 							} else {
-							arrow.DOLocalRotate(qa,vald,RotateMode.FastBeyond360);
-							filledImage.DOFillAmount(1f,vald);
+							arrow.DOLocalRotate(qa,time,RotateMode.FastBeyond360);
+							filledImage.DOFillAmount(1f,time);
 							}
 						} else {
-							arrow.DOLocalRotate(qa,vald,RotateMode.FastBeyond360);
-							filledImage.DOFillAmount(1f,vald);
+							arrow.DOLocalRotate(qa,time,RotateMode.FastBeyond360);
+							filledImage.DOFillAmount(1f,time);
 						}
 						if (ImageToScaler!=null && ImageToScaler.gameObject.activeSelf){
 							SoundController.Instance.Stop((ActualIH!=null?ActualIH.NumericSound:100).ToString() + "Idle" ); 
@@ -249,13 +249,13 @@ public class press_8000_handler : pressBuster {
 						ImageToScaler.gameObject.SetActive(true);
 						imageToStatus.gameObject.SetActive(false);
 						}
-						Vector2 intensions = ImageToScaler.sizeDelta;
-						intensions.y-=downerStepY * MechanismSum();
-						ImageToScaler.sizeDelta  =intensions;
-						RectTransform rTr = DestroyedObject.GetComponent<RectTransform>();
-						Vector2 intens = rTr.sizeDelta;
-						intens.y-=downerStepY * MechanismSum();
-						rTr.sizeDelta  =intens;
+						Vector2 scalerSize = ImageToScaler.sizeDelta;
+						scalerSize.y-=downerStepY * MechanismSum();
+						ImageToScaler.sizeDelta  =scalerSize;
+						RectTransform destroyedRect = DestroyedObject.GetComponent<RectTransform>();
+						Vector2 destroyedSize = destroyedRect.sizeDelta;
+						destroyedSize.y-=downerStepY * MechanismSum();
+						destroyedRect.sizeDelta  =destroyedSize;
 						StepCount++;
 					}
 				}
@@ -322,32 +322,32 @@ public class press_8000_handler : pressBuster {
 			if (arrow!=null){
 			arrow.transform.localEulerAngles = new Vector3 (0,0,260);
 			}
-			float s = 0.0001f;
+			float time = 0.0001f;
 			filledImage.fillAmount = 0;
 			if (pressRect.localPosition.y != startPosition.y) {
-				float vad = ActualIH!=null?ActualIH.DestroyDebuf:1f;
+				float destroyDebuf = ActualIH!=null?ActualIH.DestroyDebuf:1f;
 				// The raise time grows with the distance the press has travelled, at 50 units per
 				// second, and is split between the press and the decor. A press 100 units below
 				// its start gives 2 s, so 1 s each. A zero or negative time is clamped to 0.0001
 				// s.
-				s =((pressRect.localPosition.y - downerEndedPositionY * vad) - (startPosition.y - downerEndedPositionY*vad))/(-50);
+				time =((pressRect.localPosition.y - downerEndedPositionY * destroyDebuf) - (startPosition.y - downerEndedPositionY*destroyDebuf))/(-50);
 			}
 			
 			GOLD_VALUE = IVal;
 			SetedCoins = false;
-			if (s<=0){
-				s = 0.0001f;
+			if (time<=0){
+				time = 0.0001f;
 			}
 			// This stops the descent, recording and any pending spawn, so a new request always
 			// restarts from a raised press.
 			StopAllCoroutines();
-	decorRect.DOLocalMoveY(startPositionDecor.y,s/2);
+	decorRect.DOLocalMoveY(startPositionDecor.y,time/2);
 			if (ActualIH!=null){
 				SoundController.Instance.Play("press_start",false);
 				SoundController.Instance.Play("press_loop"+MechanismIntLevel,true);
 			}
 			StartRotateMachine();
-			pressRect.DOLocalMoveY(startPosition.y,s/2).OnComplete (()=>{
+			pressRect.DOLocalMoveY(startPosition.y,time/2).OnComplete (()=>{
 				StopRotateMachine();
 				SoundController.Instance.StopAllSrc();
 				isDown = false;
@@ -361,34 +361,34 @@ public class press_8000_handler : pressBuster {
 						// Each piece has its physics turned on and is pushed right and up. The
 						// push is scaled by its own gravityScale, so heavier-falling pieces get a
 						// matching push.
-						float vaddvd = imageToStatus.gameObject.GetComponent<Rigidbody2D>().gravityScale;
+						float gravityScale = imageToStatus.gameObject.GetComponent<Rigidbody2D>().gravityScale;
 							imageToStatus.gameObject.GetComponent<Rigidbody2D>().simulated = true;
-							imageToStatus.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(150 * vaddvd,40 * vaddvd),ForceMode2D.Impulse);
+							imageToStatus.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(150 * gravityScale,40 * gravityScale),ForceMode2D.Impulse);
 					}
 					if (ImageToScaler.gameObject.activeSelf){
-						float v = ImageToScaler.gameObject.GetComponent<Rigidbody2D>().gravityScale;
+						float gravityScale = ImageToScaler.gameObject.GetComponent<Rigidbody2D>().gravityScale;
 							ImageToScaler.gameObject.GetComponent<Rigidbody2D>().simulated = true;
-							ImageToScaler.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(150 * v,40 * v),ForceMode2D.Impulse);
+							ImageToScaler.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(150 * gravityScale,40 * gravityScale),ForceMode2D.Impulse);
 					}
 					if (DestroyedObject.activeSelf){
-						float v = DestroyedObject.gameObject.GetComponent<Rigidbody2D>().gravityScale;
+						float gravityScale = DestroyedObject.gameObject.GetComponent<Rigidbody2D>().gravityScale;
 							DestroyedObject.gameObject.GetComponent<Rigidbody2D>().simulated = true;
 							foreach (var item in DestroyedObject.GetComponentsInChildren<Rigidbody2D>().Where(t=>t!=null&&t.gameObject!=DestroyedObject)){
-								item.AddForce(new Vector2(150 * v,40 * v),ForceMode2D.Impulse);
+								item.AddForce(new Vector2(150 * gravityScale,40 * gravityScale),ForceMode2D.Impulse);
 							}
 							// Recording keeps running for 0.2 s after the pieces are launched, and
 							// the old object is replaced after 0.4 s.
 							StartCoroutine(coroStop());
-							DestroyedObject.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(150 * v,40 * v),ForceMode2D.Impulse);
+							DestroyedObject.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(150 * gravityScale,40 * gravityScale),ForceMode2D.Impulse);
 					}
 					if (DestroyedObject2.activeSelf){
-						float v = DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().gravityScale;
+						float gravityScale = DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().gravityScale;
 							DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().simulated = true;
 							foreach (var item in DestroyedObject2.GetComponentsInChildren<Rigidbody2D>().Where(t=>t!=null&&t.gameObject!=DestroyedObject2)){
-								item.AddForce(new Vector2(150 * v,40 * v),ForceMode2D.Impulse);
+								item.AddForce(new Vector2(150 * gravityScale,40 * gravityScale),ForceMode2D.Impulse);
 							}
 							StartCoroutine(coroStop());
-							DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(150 * v,40 * v),ForceMode2D.Impulse);
+							DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(150 * gravityScale,40 * gravityScale),ForceMode2D.Impulse);
 					}
 					StartCoroutine(coroInstance(value));
 				} else {
@@ -498,22 +498,22 @@ public class press_8000_handler : pressBuster {
 			}
 			arrow.transform.localEulerAngles = new Vector3 (0,0,260);
 			filledImage.fillAmount = 0;
-			float val = 0.0001f;
+			float time = 0.0001f;
 			if (pressRect.localPosition.y != startPosition.y) {
-				float vad = ActualIH!=null?ActualIH.DestroyDebuf:1f;
-				val =((pressRect.localPosition.y - downerEndedPositionY * vad) - (startPosition.y - downerEndedPositionY*vad))/(-50);
+				float destroyDebuf = ActualIH!=null?ActualIH.DestroyDebuf:1f;
+				time =((pressRect.localPosition.y - downerEndedPositionY * destroyDebuf) - (startPosition.y - downerEndedPositionY*destroyDebuf))/(-50);
 			}
 			isEnded = true;
 			isDestroyed = true;
-			if (val<=0){
-				val = 0.0001f;
+			if (time<=0){
+				time = 0.0001f;
 			}
 	StopAllCoroutines();
-	decorRect.DOLocalMoveY(startPositionDecor.y,val/2);
+	decorRect.DOLocalMoveY(startPositionDecor.y,time/2);
 			SoundController.Instance.Play("press_start",false);
 			SoundController.Instance.Play("press_loop"+MechanismIntLevel,true);
 			StartRotateMachine();
-			pressRect.DOLocalMoveY(startPosition.y,val/2).OnComplete (()=>{
+			pressRect.DOLocalMoveY(startPosition.y,time/2).OnComplete (()=>{
 				StopRotateMachine();
 				SoundController.Instance.StopAllSrc();
 				isDown = false;
@@ -524,30 +524,30 @@ public class press_8000_handler : pressBuster {
 				SoundController.Instance.Play("trash" ); 
 				if (ActualIH!=null){
 					if (imageToStatus.gameObject.activeSelf){
-						float v = imageToStatus.gameObject.GetComponent<Rigidbody2D>().gravityScale;
+						float gravityScale = imageToStatus.gameObject.GetComponent<Rigidbody2D>().gravityScale;
 							imageToStatus.gameObject.GetComponent<Rigidbody2D>().simulated = true;
-							imageToStatus.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(150 * v,40 * v),ForceMode2D.Impulse);
+							imageToStatus.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(150 * gravityScale,40 * gravityScale),ForceMode2D.Impulse);
 					}
 					if (ImageToScaler.gameObject.activeSelf){
-						float v = ImageToScaler.gameObject.GetComponent<Rigidbody2D>().gravityScale;
+						float gravityScale = ImageToScaler.gameObject.GetComponent<Rigidbody2D>().gravityScale;
 							ImageToScaler.gameObject.GetComponent<Rigidbody2D>().simulated = true;
-							ImageToScaler.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(150 * v,40 * v),ForceMode2D.Impulse);
+							ImageToScaler.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(150 * gravityScale,40 * gravityScale),ForceMode2D.Impulse);
 					}
 					if (DestroyedObject.activeSelf){
-						float v = DestroyedObject.gameObject.GetComponent<Rigidbody2D>().gravityScale;
+						float gravityScale = DestroyedObject.gameObject.GetComponent<Rigidbody2D>().gravityScale;
 							DestroyedObject.gameObject.GetComponent<Rigidbody2D>().simulated = true;
 							foreach (var item in DestroyedObject.GetComponentsInChildren<Rigidbody2D>().Where(t=>t!=null&&t.gameObject!=DestroyedObject)){
-								item.AddForce(new Vector2(150 * v,40 * v),ForceMode2D.Impulse);
+								item.AddForce(new Vector2(150 * gravityScale,40 * gravityScale),ForceMode2D.Impulse);
 							}
-							DestroyedObject.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(150 * v,40 * v),ForceMode2D.Impulse);
+							DestroyedObject.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(150 * gravityScale,40 * gravityScale),ForceMode2D.Impulse);
 					}
 					if (DestroyedObject2.activeSelf){
-						float v = DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().gravityScale;
+						float gravityScale = DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().gravityScale;
 							DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().simulated = true;
 							foreach (var item in DestroyedObject2.GetComponentsInChildren<Rigidbody2D>().Where(t=>t!=null&&t.gameObject!=DestroyedObject2)){
-								item.AddForce(new Vector2(150 * v,40 * v),ForceMode2D.Impulse);
+								item.AddForce(new Vector2(150 * gravityScale,40 * gravityScale),ForceMode2D.Impulse);
 							}
-							DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(150 * v,40 * v),ForceMode2D.Impulse);
+							DestroyedObject2.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(150 * gravityScale,40 * gravityScale),ForceMode2D.Impulse);
 					}
 					StartCoroutine(coroDestroy());
 				}
