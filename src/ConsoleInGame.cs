@@ -45,7 +45,7 @@ public class ConsoleInGame : MonoBehaviour
                     ParseText (InputConsole.text);
                     // OnGUI runs several times per frame while Return is held. Clearing the text
                     // makes the empty-text guard skip those repeat calls.
-                    InputConsole.text = (string.Empty);
+                    InputConsole.text = string.Empty;
                 }
             }
         }

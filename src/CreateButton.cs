@@ -63,7 +63,7 @@ public class CreateButton : MonoBehaviour
                         // otherwise the coins popup opens.
                         if (GlobalStats.GlobalObserver.GoldMoney >= lockCoast)
                         {
-                            popup.inst.InitPriceAction(lockCoast,new Action(() => {
+                            popup.inst.InitPriceAction(lockCoast,() => {
                                 GlobalStats.GlobalObserver.GoldMoney -= lockCoast;
                                 // This writes "False", which Boolean.Parse reads back in
                                 // lockStatus, so the unlock outlasts restarts and overrides the
@@ -72,7 +72,7 @@ public class CreateButton : MonoBehaviour
                                 SoundController.Instance.Play("coinDown",false);
                                 lockStatus(false);
 
-                            }));
+                            });
                         }
                         else
                         {

@@ -136,7 +136,7 @@ public class GameController : MonoBehaviour
     {
        // numeric_value indexes pressList to pick the press prefab. Sibling index 1 places the
        // press second among the children, which sets its UI draw order.
-       GameObject pressObject =  Instantiate(ObjectsLibrary.Instance.pressList[GlobalStats.GlobalObserver.numeric_value], GetComponent<RectTransform>())as GameObject;
+       GameObject pressObject =  Instantiate(ObjectsLibrary.Instance.pressList[GlobalStats.GlobalObserver.numeric_value], GetComponent<RectTransform>());
         pressObject.GetComponent<RectTransform>().SetSiblingIndex(1);
         UpgradePopUp.InitializePP(pressObject.GetComponent<pressBuster>());
     }

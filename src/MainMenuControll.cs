@@ -191,8 +191,8 @@ public class MainMenuControll : MonoBehaviour
                            ImageToScaler.gameObject.SetActive(false);
                            // Scales were shrunk during the crush and must be reset before the next
                            // pass.
-                           ImageToScaler.transform.localScale = new Vector3(1, 1, 1);
-                           DestroyedObject.transform.localScale = new Vector3(1, 1, 1);
+                           ImageToScaler.transform.localScale = Vector3.one;
+                           DestroyedObject.transform.localScale = Vector3.one;
                            imageToStatus.gameObject.SetActive(true);
                            RepeatBall();
                        });

@@ -38,18 +38,15 @@ public static class MyUtils {
   /// unchanged.
   /// </summary>
   public static void ToGray (this Image img, float time) {
-    Color tempColor = img.color;
-    img.color = Color.Lerp (Color.gray, tempColor, time);
+    img.color = Color.Lerp (Color.gray, img.color, time);
   }
 
   public static void ToWhite (this Image img, float time) {
-    Color tempColor = img.color;
-    img.color = Color.Lerp (Color.white, tempColor, time);
+    img.color = Color.Lerp (Color.white, img.color, time);
   }
 
   public static void ToColor (this Image img, Color color, float time) {
-    Color tempColor = img.color;
-    img.color = Color.Lerp (color, tempColor, time);
+    img.color = Color.Lerp (color, img.color, time);
   }
 
   public static void SaveBool(string name, bool value)

@@ -55,7 +55,6 @@ public class RecordHandler
         foreach (var item in targetInListFromPlatform)
         {
             stepElement element = new stepElement();
-            element = new stepElement();
 
             element.obj = item.gameObject;
             element.localPosition = item.transform.localPosition;

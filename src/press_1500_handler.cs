@@ -249,7 +249,6 @@ public class press_1500_handler : pressBuster {
                     // Once the next step would reach the object, the object is squashed by the
                     // same amount as the press moves, so the two stay in contact.
                     if ((vec.y - addSizeToVerticalOffset()) <= imageToStatus.localPosition.y && !isEnded) {
-                        Vector3 vec2 = new Vector3(0, 0, 0);
                         float timeForPress = (((pressRect.localPosition.y - addSizeToVerticalOffset()) - (startPosition.y - (downerEndedPositionY * (ActualIH != null ? ActualIH.DestroyDebuf : 1) * PressSum()))));
                         timeForPress /= (downerStepY * MechanismSum());
                         timeForPress *= (waitTimeFromSeconds);
@@ -259,7 +258,7 @@ public class press_1500_handler : pressBuster {
                         // been swapped out, the gauge tweens are not restarted.
                         bool skipTween = !ImageToScaler.gameObject.activeSelf && ActualIH != null && ActualIH.caBoom;
                         if (!skipTween) {
-                            arrow.DOLocalRotate(vec2, timeForPress, RotateMode.FastBeyond360);
+                            arrow.DOLocalRotate(Vector3.zero, timeForPress, RotateMode.FastBeyond360);
                             filledImage.DOFillAmount(1f, timeForPress);
                         }
                         if (ImageToScaler != null) {

@@ -277,7 +277,6 @@ public class press_3000_handler : DoublePressBuster
                     // the whole object.
                     if (vec.x + this.addSizeToHorizontalOffset() >= this.imageToStatus.localPosition.x - this.imageToStatus.rect.width/2f && !this.isEnded)
                     {
-                        Vector3 t = new Vector3(0f, 0f, 0f);
                         // The remaining time to the end limit, computed the same way as in IDwon,
                         // so the gauge reaches full just as the plates stop.
                         float time = this.startPosition.x - this.downerEndedPositionX * (this.ActualIH != null ? this.ActualIH.DestroyDebuf : 1f) * this.PressSum() - (this.pressRect.localPosition.x - this.addSizeToHorizontalOffset());
@@ -292,7 +291,7 @@ public class press_3000_handler : DoublePressBuster
                             
                         }else
                         {
-                            this.arrow.DOLocalRotate(t, time, RotateMode.FastBeyond360);
+                            this.arrow.DOLocalRotate(Vector3.zero, time, RotateMode.FastBeyond360);
                             this.filledImage.DOFillAmount(1f, time);
                         }
                         if (this.ImageToScaler != null && this.ImageToScaler.gameObject.activeSelf)

@@ -44,7 +44,6 @@ public class press_500_handler : pressBuster
         while (isRec)
         {
 
-            FrameStep FrStep = new FrameStep();
             List<RectTransform> rtList = new List<RectTransform>();
             rtList.Add(imageToStatus);
             rtList.Add(pressRect);
@@ -235,7 +234,7 @@ public class press_500_handler : pressBuster
         // The lever snaps to upright while held and goes back to the rotation stored in Start on
         // release. DOKill stops a half-finished swing from fighting the new one.
         richag.DOKill();
-        richag.DORotateQuaternion(new Quaternion(0f, 0f, 0f, 1f), 0.1f);
+        richag.DORotateQuaternion(Quaternion.identity, 0.1f);
         float time = 0;
         if (imageToStatus != null)
         {
@@ -310,7 +309,6 @@ public class press_500_handler : pressBuster
                 {
                     if (vec.y - addSizeToVerticalOffset() <= imageToStatus.localPosition.y && !isEnded)
                     {
-                        Vector3 rotate = new Vector3(0f, 0f, 0f);
                         // Seconds left until the lower limit, counted as remaining distance
                         // divided by distance per tick, times seconds per tick. The gauge reaches
                         // full as the press reaches the limit.
@@ -325,7 +323,7 @@ public class press_500_handler : pressBuster
                         }
                         else
                         {
-                            arrow.DOLocalRotate(rotate, time, RotateMode.FastBeyond360);
+                            arrow.DOLocalRotate(Vector3.zero, time, RotateMode.FastBeyond360);
                             filledImage.DOFillAmount(1f, time);
                         }
                         if (ImageToScaler != null && ImageToScaler.gameObject.activeSelf)
@@ -822,7 +820,6 @@ public class press_500_handler : pressBuster
         }
         ActualIH = null;
         RecHandler.Reinitialize();
-        ActualIH = null;
 
     }
 

@@ -214,7 +214,6 @@ public class press_8000_handler : pressBuster {
 				vec.y -=downerStepY*MechanismSum();
 				if (imageToStatus != null){
 					if (vec.y - addSizeToVerticalOffset() <= imageToStatus.localPosition.y && !isEnded){
-						Vector3 qa = new Vector3 (0,0, 0);
 						// Tween time covers the rest of the travel: steps left times seconds per
 						// step. With 60 units left, a step of 10 and a wait of 0.05 s, the arrow
 						// and fill finish in 0.3 s. The fallback multiplier here is 1, not the 4
@@ -230,11 +229,11 @@ public class press_8000_handler : pressBuster {
 						if (!ImageToScaler.gameObject.activeSelf && ActualIH!=null){
 							if (ActualIH.caBoom){
 							} else {
-							arrow.DOLocalRotate(qa,time,RotateMode.FastBeyond360);
+							arrow.DOLocalRotate(Vector3.zero,time,RotateMode.FastBeyond360);
 							filledImage.DOFillAmount(1f,time);
 							}
 						} else {
-							arrow.DOLocalRotate(qa,time,RotateMode.FastBeyond360);
+							arrow.DOLocalRotate(Vector3.zero,time,RotateMode.FastBeyond360);
 							filledImage.DOFillAmount(1f,time);
 						}
 						if (ImageToScaler!=null && ImageToScaler.gameObject.activeSelf){
