@@ -134,9 +134,9 @@ public class GameController : MonoBehaviour
 
     private void Start()
     {
-       // numeric_value indexes pressList to pick the press prefab. Sibling index 1 places the
+       // stageIndex indexes pressList to pick the press prefab. Sibling index 1 places the
        // press second among the children, which sets its UI draw order.
-       GameObject pressObject =  Instantiate(ObjectsLibrary.Instance.pressList[GlobalStats.GlobalObserver.numeric_value], GetComponent<RectTransform>());
+       GameObject pressObject =  Instantiate(ObjectsLibrary.Instance.pressList[GlobalStats.GlobalObserver.stageIndex], GetComponent<RectTransform>());
         pressObject.GetComponent<RectTransform>().SetSiblingIndex(1);
         UpgradePopUp.InitializePP(pressObject.GetComponent<pressBuster>());
     }

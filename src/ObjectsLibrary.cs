@@ -9,7 +9,7 @@ public class ObjectsLibrary : MonoBehaviour
     public static ObjectsLibrary Instance;
 
     /// <summary>
-    /// Picked by GlobalObserver.numeric_value.
+    /// Picked by GlobalObserver.stageIndex.
     /// </summary>
     public List<GameObject> pressList;
     public List<Sprite> bgList;

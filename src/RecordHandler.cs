@@ -83,7 +83,7 @@ public class RecordHandler
     /// differed from the frame, so a false result means replay changed nothing. Active state is
     /// always applied.
     /// </summary>
-    public bool getPosition(int index, bool isDestroy)
+    public bool ApplyFrame(int index, bool isDestroy)
     {
         bool IsMoving = false;
         var result = frameRecList[index].elementOfStepFrame;

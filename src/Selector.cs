@@ -47,7 +47,7 @@ public class Selector : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     public void Loadgame(int chooseBag)
     {
         // Selected stage index for the next scene, later used as an index into bgList.
-        GlobalStats.GlobalObserver.numeric_value = chooseBag;
+        GlobalStats.GlobalObserver.stageIndex = chooseBag;
         UnityEngine.SceneManagement.SceneManager.LoadScene(2);
 				AdmobController.Instance.SceneLoading();
     }

@@ -50,9 +50,9 @@ public class pressBuster : MonoBehaviour
     /// "pressValuerKeyMain__500_shesterKEYMain". Changing any part points to a new key, so saved
     /// levels read back as the default 1.
     /// </summary>
-    public string GenerateKey(string KSV, int PHV, string NMK)
+    public string GenerateKey(string prefix, int pressValue, string partKey)
     {
-        return KSV + "_" + PHV + "_" + NMK;
+        return prefix + "_" + pressValue + "_" + partKey;
     }
 
     public int MechanismIntLevel

@@ -120,9 +120,9 @@ public class press_1500_handler : pressBuster {
         isRepeat = true;
 
         // Walks the frames from newest to oldest down to index 0, the state when recording began.
-        // A frame only costs a rendered frame when getPosition returns true.
+        // A frame only costs a rendered frame when ApplyFrame returns true.
         for (int i = RecHandler.FrameCount - 1; i >= 0; i--) {
-            bool needFrame = RecHandler.getPosition(i, isDestroyed);
+            bool needFrame = RecHandler.ApplyFrame(i, isDestroyed);
             if (needFrame)
                 yield return new WaitForEndOfFrame();
         }

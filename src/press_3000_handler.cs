@@ -136,9 +136,9 @@ public class press_3000_handler : DoublePressBuster
         }
         this.isRepeat = true;
         // Walks from the newest frame down to index 0, the state when recording began. A frame
-        // is only waited on when getPosition asks for it.
+        // is only waited on when ApplyFrame asks for it.
         for (int i = this.RecHandler.FrameCount - 1; i >= 0; i--) {
-            bool needFrame = this.RecHandler.getPosition(i, this.isDestroyed);
+            bool needFrame = this.RecHandler.ApplyFrame(i, this.isDestroyed);
             if (needFrame)
             {
                 yield return new WaitForEndOfFrame();

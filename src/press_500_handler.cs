@@ -143,11 +143,11 @@ public class press_500_handler : pressBuster
             {
                 particles.time = -1;
             }
-            // A frame only yields when getPosition returns true, so frames it reports as not
+            // A frame only yields when ApplyFrame returns true, so frames it reports as not
             // needed are applied within the same rendered frame.
             for (int i = RecHandler.FrameCount - 1; i >= 0; i--)
             {
-                bool needFrame = RecHandler.getPosition(i, isDestroyed);
+                bool needFrame = RecHandler.ApplyFrame(i, isDestroyed);
                 if (needFrame)
                 {
                     yield return new WaitForEndOfFrame();

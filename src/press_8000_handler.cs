@@ -97,7 +97,7 @@ public class press_8000_handler : pressBuster {
 	/// <summary>
 	/// Plays the recording backwards while the game is paused with timeScale 0. WaitForEndOfFrame
 	/// still returns while paused, which WaitForSeconds would not. Frame 0 is replayed last. A
-	/// frame only costs a wait when getPosition returns true.
+	/// frame only costs a wait when ApplyFrame returns true.
 	/// </summary>
 	public IEnumerator coroRepeat (){
 		if (isRec){
@@ -109,7 +109,7 @@ public class press_8000_handler : pressBuster {
 		}
 		isRepeat = true;
 		for (var frame = RecHandler.FrameCount - 1; frame >= 0; frame--){
-			bool needFrame = RecHandler.getPosition(frame,isDestroyed);
+			bool needFrame = RecHandler.ApplyFrame(frame,isDestroyed);
 			if (needFrame){
 				yield return new WaitForEndOfFrame();
 			}

@@ -113,9 +113,9 @@ public class upgradeCall : MonoBehaviour
     /// Levels 1 to 4 map to increasing price tiers; any other level, including 0, counts as full
     /// with price 0.
     /// </summary>
-    public int getC(int getCT)
+    public int getC(int level)
     {
-        switch (getCT)
+        switch (level)
         {
             case 1:
                 return GlobalStats.GlobalObserver.GetUpgCoast(coastType.low, thisUPGType);

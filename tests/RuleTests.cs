@@ -79,18 +79,18 @@ public class RuleTests
         Image fill = Game.Get<Image>("GaugeFill");
         var record = new RecordHandler();
         record.InitializeStep(new List<RectTransform> { arrow, gear }, Game.Find("Whole1"));
-        Assert.False(record.getPosition(0, false));
+        Assert.False(record.ApplyFrame(0, false));
         arrow.localPosition = new Vector3(5, 5);
         fill.fillAmount = 0.7f;
         gear.localScale = new Vector3(2, 2, 2);
         UnityEngine.Object.Destroy(gear.gameObject);
         Engine.Step();
-        Assert.True(record.getPosition(0, false));
+        Assert.True(record.ApplyFrame(0, false));
         Assert.Equal(new Vector3(400, 450), arrow.localPosition);
         Assert.Equal(0.7f, fill.fillAmount);
         record.InitializeStep(new List<RectTransform> { fill.rectTransform }, Game.Find("Whole1"));
         fill.fillAmount = 0.2f;
-        Assert.True(record.getPosition(1, false));
+        Assert.True(record.ApplyFrame(1, false));
         Assert.Equal(0.7f, fill.fillAmount);
         Assert.Equal(2, record.FrameCount);
     }

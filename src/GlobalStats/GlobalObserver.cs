@@ -39,7 +39,7 @@ namespace GlobalStats
             }
         }
 
-        public static int numeric_value = 0;
+        public static int stageIndex = 0;
 
         #region GoldMoneyController
         /// <summary>
